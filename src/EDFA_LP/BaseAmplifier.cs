@@ -96,8 +96,9 @@ namespace EDFA_LP
             return _x + K.input_c;
         }
         /// <summary>
-        /// Solves a*x^2 + b*x + c = 0 with the coefficients in K and picks a root inside the
-        /// current power limits; -99 means no root qualified.
+        /// Solves a*x^2 + b*x + c = y with the coefficients in K, so it inverts
+        /// calculateCalubrationY, and picks a root inside the current power limits; -99 means no
+        /// root qualified.
         /// </summary>
         protected virtual float calculateCalubrationX(float _y)
         {
@@ -110,7 +111,7 @@ namespace EDFA_LP
                 x = (_y - K.c) / K.b;
                 return x;
             }
-            float D = K.b * K.b - 4 * K.a * K.c;
+            float D = K.b * K.b - 4 * K.a * (K.c - _y);
             // This is exact float equality, so only a discriminant of exactly zero takes the
             // double-root branch.
             if (D == 0)
@@ -126,7 +127,7 @@ namespace EDFA_LP
 
                 // x1 is preferred, and a root must be positive and strictly between MinPowerLimit
                 // and MaxPowerLimit, so a root equal to a limit is rejected. Example: a=1, b=-5,
-                // c=6 gives roots 3 and 2, and with limits 0 to 20 the result is 3.
+                // c=6 and y=0 give roots 3 and 2, and with limits 0 to 20 the result is 3.
                 if (x1 > 0 && x1 > PnSnSettings.MinPowerLimit && x1 < PnSnSettings.MaxPowerLimit)
                 {
                     x = x1;
@@ -447,13 +448,13 @@ namespace EDFA_LP
             else if (param == "EDFA-PM")
                 return new EDFA_NET6.Amplifier_M("EDFA-PM");
             else if (param == "EDFA-SP")
-                return new EDFA_NET6.Amplifier_SP_New();
+                return new EDFA_NET6.Amplifier_SP();
             else if (param == "EYDFA-A-H")
                 return new EDFA_NET6.Amplifier_A_MSA(param);
             else if (param == "EDFA-PA")
                 return new EDFA_NET6.Amplifier_PA();
             else if (param == "EDFA-T")
-                return new EDFA_NET6.Amplifier_T();
+                return new EDFA_NET6.Amplifier_M("EDFA-T");
             else if (param == "YTFA-BH" || param == "YTFA-BL" || param == "EDFA-BL")
                 return new EDFA_NET6.Amplifier_BL_BH(param);
             else

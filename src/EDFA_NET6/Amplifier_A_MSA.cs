@@ -202,7 +202,7 @@ namespace EDFA_NET6
 
                 // Output GAIN (0.01 dB)
                 if (PnSnSettings.WorkMode == "AGC") { status.GAIN = resultArray[6] / 100f; }
-                else { status.GAIN = MathF.Round(status.OutputPower - status.InputPower, 2); }
+                else { status.GAIN = (float)Math.Round(status.OutputPower - status.InputPower, 2); }
 
                 /// 9 byte 00 - System alarm, arranged in order from the low bit to the high bit. 
                 /// 1 indicates the occurrence of the corresponding alarm in the lower bits

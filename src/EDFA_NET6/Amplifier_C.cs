@@ -169,6 +169,20 @@ namespace EDFA_NET6
                 string _res = BitConverter.ToString(_answer);
                 if (_answer.Length < 16) return false;    // если нет ответа от усилителя               
                 if (_answer[4] == 0x00) PnSnSettings.PumpState = false; else PnSnSettings.PumpState = true;
+                // The "EYDFA-33dBm" unit reports five words from bytes 6 to 15: module temperature,
+                // both pump currents, input power in µW (1000 gives 0 dBm) and output power in mW.
+                if (PnSnSettings.Pn == "EYDFA-33dBm")
+                {
+                    int[] _raw33 = ConvertToInt(_answer, 6, 16);
+                    status.CoreTemperature = (_raw33[0] - 27315) / 100f;
+                    status.PumpCurrent = _raw33[1];
+                    status.Pump2Current = _raw33[2];
+                    status.InputPower = (float)(Math.Round(ConvertmWtoDbm(_raw33[3] / 1000f), 2));
+                    status.OutputPower = _raw33[4];
+                    status.SytemAlarm = _answer[5];
+                    status.SytemAlarmMessage = GetAlarmMessage(_answer[5]);
+                    return true;
+                }
                 // ConvertToInt steps i = 6, 8, 10, 12, 14, so five values fill _rawstatus[0..4]
                 // and the other slots of its 50 stay 0.
                 int[] _rawstatus = ConvertToInt(_answer, 6, 15);
@@ -332,13 +346,13 @@ namespace EDFA_NET6
                 byte[] _ans = new byte[] { _answer[4], _answer[5] };
                 if (PnSnSettings.WorkMode == "ACC") 
                 {
-                    if (PnSnSettings.Pn == "EYDFA-33dBm")  PnSnSettings.OutPutPumpCurrentACC =(float) Math.Round(BitConverter.ToInt16(_ans) * 1.2406f +68.618f);
-                    else PnSnSettings.OutPutPumpCurrentACC = (float)Math.Round(BitConverter.ToInt16(_ans) / EdfaUnits.OutputCoefficient * EdfaUnits.CurrentUnitsMultiplier);
+                    if (PnSnSettings.Pn == "EYDFA-33dBm")  PnSnSettings.OutPutPumpCurrentACC =(float) Math.Round(BitConverter.ToInt16(_ans, 0) * 1.2406f +68.618f);
+                    else PnSnSettings.OutPutPumpCurrentACC = (float)Math.Round(BitConverter.ToInt16(_ans, 0) / EdfaUnits.OutputCoefficient * EdfaUnits.CurrentUnitsMultiplier);
                 }
                 // In APC mode the raw value is divided by OutputCoefficient and converted to a
                 // whole number of dBm: raw 1000 with coefficient 100 and factor 1 gives 10 mW, so
                 // 10 dBm.
-                if (PnSnSettings.WorkMode == "APC") PnSnSettings.OutPutPowerTarget = (float)Math.Round(ConvertmWtoDbm(BitConverter.ToUInt16(_ans) / EdfaUnits.OutputCoefficient));
+                if (PnSnSettings.WorkMode == "APC") PnSnSettings.OutPutPowerTarget = (float)Math.Round(ConvertmWtoDbm(BitConverter.ToUInt16(_ans, 0) / EdfaUnits.OutputCoefficient));
                 return true;
             }
             return false;

@@ -76,7 +76,7 @@ namespace EDFA_NET6
                 for (int i =0; i < ss.Length - 1; i++) if (char.IsDigit(ss[i]) && char.IsDigit(ss[i + 1])) { _strdata[0] = ss[i]; _strdata[1] = ss[i + 1]; }                                
                 string _result = new String(_strdata);
                 // если не удалось разобрать данные о модели - возвращаем false, прерываем опрос
-                if (!float.TryParse(_strdata,out PnSnSettings.MaxPowerLimit)) return false;                
+                if (!float.TryParse(_result,out PnSnSettings.MaxPowerLimit)) return false;                
                 // A parsed value above 34 selects the 37.5 limit and renames the model; anything
                 // else gets 33.5. The power and current ranges below are fixed for all models.
                 if (PnSnSettings.MaxPowerLimit > 34) { PnSnSettings.MaxPowerLimit = 37.5F; PnSnSettings.Pn = "EYDFA-37dBm"; }

@@ -210,7 +210,7 @@ namespace EDFA_NET6
 		       if (PnSnSettings.WorkMode == "AGC")
                     status.GAIN = answerMas[6] / 100.0f;
 		       else
-                    status.GAIN = MathF.Round(status.OutputPower - status.InputPower,2);
+                    status.GAIN = (float)Math.Round(status.OutputPower - status.InputPower,2);
 
 		       // For EDFL modules a raw alarm value of 3 is reported as no alarm. For other types,
 		       // 3 reaches CalculateAlarm, matches no case and yields "Get Alarm Failure".
@@ -219,7 +219,7 @@ namespace EDFA_NET6
 		       else
 		           status.SytemAlarm = answerMas[9];
 
-		      status.SytemAlarmMsg = CalculateAlarm(status.SytemAlarm);
+		      status.SytemAlarmMessage = CalculateAlarm(status.SytemAlarm);
 
                 return true;
 		   }

@@ -63,7 +63,7 @@ namespace EDFA_NET6
         /// </summary>
         public Amplifier_M(string type) 
         {
-            EDFA_Type = new string(type);
+            EDFA_Type = type;
         }
 
         public Amplifier_M() { }
@@ -130,7 +130,7 @@ namespace EDFA_NET6
             // 0x6f + 0x1f = 0x8e and 0x100 - 0x8e = 0x72.
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x1f, 0x00, 0x72 };
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (rByte.Length == 0) return false;
                 // The serial number is the 16 ASCII bytes from index 8 of the reply, with
@@ -154,7 +154,7 @@ namespace EDFA_NET6
         {
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x1e, 0x00, 0x73 };
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (rByte.Length == 0) return false;
                 // Same 16-byte field as the serial number but kept untrimmed, so GetDeviceSettings
@@ -172,7 +172,7 @@ namespace EDFA_NET6
             byte[] rByte = null;
 
             status = new EDFA_LP.DeviceStatus();
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 // A reply under 27 bytes is rejected before anything is decoded.
                 if (rByte.Length < 27) return false;
@@ -185,28 +185,33 @@ namespace EDFA_NET6
                 status.InputPower = (float)(values[6] / 100.0);
                 // Only the "EDFA-PM" family passes the second power reading through
                 // calculateCalubrationInput. Other families take it scaled but uncorrected.
+                // On EDFA-PM the calibrated reading also replaces the input power.
                 if (EDFA_Type == "EDFA-PM")
                 {
-                    status.OutputPower980Preamplifier = MathF.Round(calculateCalubrationInput(values[7] / 100f), 2);
-                    status.InputPower = (float)(values[6] / 100.0);
+                    status.OutputPower980Preamplifier = (float)Math.Round(calculateCalubrationInput(values[7] / 100f), 2);
+                    status.InputPower = status.OutputPower980Preamplifier;
                 }                
                 else 
                     status.OutputPower980Preamplifier = (float)(values[7] / 100.0);
                 
                 // Both output readings pass through calculateCalubrationX and are rounded to two
-                // decimals.
-                status.OutputPower = MathF.Round(calculateCalubrationX(values[8] / 100f), 2);
-                status.OutputPower2 = MathF.Round(calculateCalubrationX(values[9] / 100f), 2);
+                // decimals. Model power 40 does not use the first one; its output is estimated
+                // from the stored settings by CalcialteOutput.
+                if (PnSnSettings.ModelPower == 40)
+                    status.OutputPower = CalcialteOutput();
+                else
+                    status.OutputPower = (float)Math.Round(calculateCalubrationX(values[8] / 100f), 2);
+                status.OutputPower2 = (float)Math.Round(calculateCalubrationX(values[9] / 100f), 2);
                 status.PreAmpCurrent = (float)(values[2] / 10.0);
                 status.PumpCurrent = values[4];
                 status.Pump2Current = values[5];
                 status.PumpTECCurrent = (float)(values[3] / 10.0);
                 status.PumpTemperature = (float)(values[0] / 10.0);
                 status.CoreTemperature = (float)(values[1] / 10.0);
-                // The eleventh value carries the alarm bits. CaluclateAlarm writes 0 into
-                // SytemAlarm only when it finds no alarm; otherwise the field keeps its default
-                // from the new DeviceStatus.
-                status.SytemAlarmMsg = CaluclateAlarm((byte)values[10], ref status.SytemAlarm);
+                // The eleventh value carries the alarm bits. SytemAlarm keeps that raw byte,
+                // and CaluclateAlarm writes 0 into it when it finds no alarm.
+                status.SytemAlarm = (byte)values[10];
+                status.SytemAlarmMessage = CaluclateAlarm((byte)values[10], ref status.SytemAlarm);
                 return true;
             }
             return false;
@@ -250,7 +255,7 @@ namespace EDFA_NET6
             // slot.
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (IsCorrectAnswer(cmd, rByte)) return true;
                 else return false;
@@ -280,7 +285,7 @@ namespace EDFA_NET6
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x29, 0x02, 0x00, i, 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (IsCorrectAnswer(cmd, rByte)) return true;
                 else return false;
@@ -301,7 +306,7 @@ namespace EDFA_NET6
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x25, 0x02, value[1], value[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 // Settings are refreshed before the reply is checked, so PnSnSettings holds the
                 // device's target even when the check then fails.
@@ -321,7 +326,7 @@ namespace EDFA_NET6
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x28, 0x02, value[1], value[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 GetSeetings();
                 return IsCorrectAnswer(cmd, rByte);
@@ -359,7 +364,7 @@ namespace EDFA_NET6
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] rByte = null;
               
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 GetSeetings();
                 return cmd[cmd.Length - 1] == rByte[rByte.Length - 3];
@@ -378,7 +383,7 @@ namespace EDFA_NET6
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] rByte = null;
 
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 GetSeetings();
                 return cmd[cmd.Length - 1] == rByte[rByte.Length - 3];
@@ -394,7 +399,7 @@ namespace EDFA_NET6
             // 0x20 + 0x02 = 0x91 and 0x100 - 0x91 = 0x6f.
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x20, 0x02, 0x00, 0x00, 0x6f };
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 GetSeetings();
                 return IsCorrectAnswer(cmd, rByte);
@@ -410,7 +415,7 @@ namespace EDFA_NET6
             // Data byte 1 switches the pump off, so the checksum drops by one to 0x6e.
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x20, 0x02, 0x00, 0x01, 0x6e };
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 GetSeetings();
                 return IsCorrectAnswer(cmd, rByte);
@@ -436,7 +441,7 @@ namespace EDFA_NET6
             // the same value.
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (rByte.Length == 0) return false;
                 // Ten values are decoded from index 8 of the reply. The first eight are stored as
@@ -462,7 +467,7 @@ namespace EDFA_NET6
         {
             byte[] cmd = { 0x55, 0xaa, 0x00, 0x00, 0x00, 0x6f, 0x2e, 0x00, 0x63 };
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 // A reply under 32 bytes is rejected before anything is decoded.
                 if (rByte.Length < 32) return false;

@@ -37,7 +37,7 @@ namespace EDFA_NET6
 
         public Amplifier_PA(string type) : base()
         {
-            EDFA_Type = new string(type);
+            EDFA_Type = type;
         }
 
         public Amplifier_PA():base()

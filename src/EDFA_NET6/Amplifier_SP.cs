@@ -77,7 +77,7 @@ namespace EDFA_NET6
             byte[] cmd = { 0x55, 0xaa, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0x11, 0x03, 0x00, 0x00, 0x00 };
             CalculateCheckSum(ref cmd, 2, cmd.Length - 3);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (IsCorrectAnswer(cmd, rByte)) return true;
                 else return false;
@@ -94,7 +94,7 @@ namespace EDFA_NET6
             byte[] cmd = { 0x55, 0xaa, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0x11, 0x03, 0x01, 0x00, 0x00 };
             CalculateCheckSum(ref cmd, 2, cmd.Length - 3);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (IsCorrectAnswer(cmd, rByte)) return true;
                 else return false;
@@ -115,7 +115,7 @@ namespace EDFA_NET6
             byte[] cmd = {0x55, 0xaa, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0x2e, 0x04, value[1], value[0], 0x00, 0x00 };
             CalculateCheckSum(ref cmd, 2, cmd.Length - 3);
             byte[] rByte = null;
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (IsCorrectAnswer(cmd, rByte)) return true;
                 else return false;
@@ -141,7 +141,7 @@ namespace EDFA_NET6
             CalculateCheckSum(ref cmd, 2, cmd.Length - 3);
             byte[] rByte = null;
             
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (rByte.Length < 88) return false;
                 int[] values = this.ConvertToInt(rByte, 10, 79);
@@ -179,7 +179,7 @@ namespace EDFA_NET6
             byte[] cmd = { 0x55, 0xaa, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0x9e, 0x02, 0x9a, 0x66 };
             byte[] rByte = null;
             CalculateCheckSum(ref cmd, 2, cmd.Length - 3);
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (rByte.Length == 0) return false;
                 byte[] snArray = new byte[5];
@@ -221,7 +221,7 @@ namespace EDFA_NET6
             CalculateCheckSum(ref cmd, 2, cmd.Length - 3);
             byte[] rByte = null;
             status = new EDFA_LP.DeviceStatus();
-            if (SendCommand(cmd, out rByte))
+            if (SendCommand(cmd, ref rByte))
             {
                 if (rByte.Length < 88) return false;
                 int[] values = this.ConvertToInt(rByte, 10, 79);
@@ -314,7 +314,7 @@ namespace EDFA_NET6
                 convertedIntArray[index] = BitConverter.ToInt16(bite, 0);
                 index++;
                 byte[] bite2 = { resp[i + 2], 0x00 };
-                convertedIntArray[index] = BitConverter.ToInt16(bite2);
+                convertedIntArray[index] = BitConverter.ToInt16(bite2, 0);
                 index++;
             }
             return convertedIntArray;

@@ -14,7 +14,9 @@ namespace EYDFA_UART_Protocol_V2
             Application.SetCompatibleTextRenderingDefault(false);
             // System-aware DPI scaling; must be set before the first window is created or it has
             // no effect.
+#if NETCOREAPP
             Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
         }
     }
 }

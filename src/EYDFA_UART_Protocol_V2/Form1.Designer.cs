@@ -953,6 +953,7 @@ namespace EYDFA_UART_Protocol_V2
             // 
             // Form1
             // 
+            this.Font = new System.Drawing.Font("Segoe UI", 9F);
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(705, 666);

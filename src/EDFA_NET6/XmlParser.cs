@@ -37,7 +37,8 @@ namespace EDFA_NET6
         }
 
         /// <summary>
-        /// Applies the first Device entry whose Type and SN match. Coefficients the entry leaves
+        /// Applies the first Device entry whose SN matches, and whose Type matches where the driver
+        /// gives one (the EDFA-M driver gives none). Coefficients the entry leaves
         /// out keep their values; the limits, when given, set XmlLimitsFlag so that the driver
         /// keeps them, and the mW attribute decides UseMwPowerUnits.
         /// </summary>
@@ -45,7 +46,7 @@ namespace EDFA_NET6
         {
             foreach (XmlElement device in _document.GetElementsByTagName("Device"))
             {
-                if (device.GetAttribute("Type") != deviceType || device.GetAttribute("SN").Trim() != SN)
+                if ((deviceType != null && device.GetAttribute("Type") != deviceType) || device.GetAttribute("SN").Trim() != SN)
                     continue;
                 k.a = ReadValue(device, "a", k.a);
                 k.b = ReadValue(device, "b", k.b);

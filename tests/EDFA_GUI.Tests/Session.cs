@@ -99,6 +99,14 @@ namespace EDFA_GUI.Tests
             WaitFor(() => Status.Contains("SN:"), "the status panel to fill");
         }
 
+        public void Menu(string item)
+        {
+            var file = (ToolStripMenuItem)Find<MenuStrip>("menuStrip1").Items["fileToolStripMenuItem"];
+            file.DropDownItems[item].PerformClick();
+        }
+
+        public static T OpenForm<T>() where T : Form => Application.OpenForms.OfType<T>().SingleOrDefault();
+
         public void Mode(string mode) => Find<ComboBox>("comboBox_Mode").SelectedItem = mode;
 
         /// <summary>

@@ -930,7 +930,7 @@ namespace EYDFA_UART_Protocol_V2
             button_SetdBm.Enabled = true;
             textBox_CurrentValue.Enabled = true;
             button_CurrentSet.Enabled = true;
-            label_SetGain.Enabled = true;
+            textBox_SetGain.Enabled = true;
             button_SetGain.Enabled = true;
         }
 

@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Windows.Forms;
+using AmplifierStandIn;
 using Xunit;
 
 namespace EDFA_GUI.Tests
@@ -28,6 +31,60 @@ namespace EDFA_GUI.Tests
                     Assert.Contains(line, ui.Status);
                     Assert.Contains(reading, ui.Status);
                     Assert.Equal("Disconnect", ui.Find<System.Windows.Forms.Button>("button_Conncet").Text);
+                }
+            });
+        }
+
+        [Theory]
+        [InlineData("L", "EDFA-L", "Set Current(mA)")]
+        [InlineData("C33", "EDFA-C", "Set Power(mW)")]
+        public void Disconnect_closes_the_port_and_a_second_Connect_works(string family, string model, string currentLabel)
+        {
+            Session.Run(() =>
+            {
+                using (var ui = new Session(family, model))
+                {
+                    ui.ConnectAndWait();
+                    Assert.Equal(currentLabel, ui.Find<Label>("label6").Text);
+                    ui.Click("button_Conncet");
+                    Assert.Contains("Port disconnected", ui.Log);
+                    Assert.Equal("Connect", ui.Find<Button>("button_Conncet").Text);
+                    Assert.True(ui.Find<ComboBox>("comboBox_Model").Enabled);
+                    Assert.Equal("Set Current(mA)", ui.Find<Label>("label6").Text);
+
+                    ui.Find<TextBox>("textBox_Status").Clear();
+                    ui.ConnectAndWait();
+                    Assert.Equal(2, ui.Log.Split('\n').Count(line => line == "Get Sn/Model Success"));
+                }
+            });
+        }
+
+        [Fact]
+        public void Connect_without_model_or_port_or_with_a_port_that_cannot_open_says_so()
+        {
+            Session.Run(() =>
+            {
+                using (var ui = new Session(null, null))
+                {
+                    ui.Click("button_Conncet");
+                    Assert.Contains("Please select type of Amplifier", ui.Log);
+
+                    ui.Find<ComboBox>("comboBox_Model").SelectedItem = "EDFA-H";
+                    ui.Click("button_Conncet");
+                    Assert.Contains("Port not selected", ui.Log);
+                    ui.Click("button_GetSettings");
+                    Assert.Contains("Port not connected", ui.Log);
+
+                    // Refresh lists a port that appeared after the window opened.
+                    Assert.DoesNotContain(Session.Port, ui.Find<ComboBox>("comboBox2").Items.Cast<string>());
+                    using (new PtyLink(Session.Port, Amplifier.Create("H")))
+                    {
+                        ui.Click("button_Refresh");
+                        ui.Find<ComboBox>("comboBox2").SelectedItem = Session.Port;
+                    }
+                    ui.Click("button_Conncet");
+                    Assert.Contains("Port open failure", ui.Log);
+                    Assert.Equal("Connect", ui.Find<Button>("button_Conncet").Text);
                 }
             });
         }

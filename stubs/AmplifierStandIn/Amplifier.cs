@@ -97,6 +97,19 @@ namespace AmplifierStandIn
             return (short)(frame[index] | (frame[index + 1] << 8));
         }
 
+        /// <summary>
+        /// Ends the frame with the two's complement of the sum of its bytes from index 2, as the
+        /// L and M families do.
+        /// </summary>
+        protected static byte[] Checked(byte[] answer)
+        {
+            byte sum = 0;
+            for (int i = 2; i < answer.Length - 1; i++)
+                sum += answer[i];
+            answer[answer.Length - 1] = (byte)(0x100 - sum);
+            return answer;
+        }
+
         protected static void PutText(byte[] frame, int index, string text)
         {
             for (int i = 0; i < text.Length; i++)

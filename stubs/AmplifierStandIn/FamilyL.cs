@@ -110,14 +110,5 @@ namespace AmplifierStandIn
             head.CopyTo(answer, 0);
             return answer;
         }
-
-        private static byte[] Checked(byte[] answer)
-        {
-            byte sum = 0;
-            for (int i = 2; i < answer.Length - 1; i++)
-                sum += answer[i];
-            answer[answer.Length - 1] = (byte)(0x100 - sum);
-            return answer;
-        }
     }
 }

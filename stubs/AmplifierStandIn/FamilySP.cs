@@ -51,7 +51,7 @@ namespace AmplifierStandIn
             answer[89] = (byte)(PumpOn ? 0 : 1);
             answer[90] = 0;
             answer[93] = 1;
-            return Checked(answer);
+            return SumChecked(answer);
         }
 
         private byte[] SerialReply()
@@ -59,12 +59,12 @@ namespace AmplifierStandIn
             byte[] answer = Frame(0x9E, 14);
             SerialNumber.CopyTo(answer, 3);
             PutBig(answer, 10, (int)(PowerTarget * 10));
-            return Checked(answer);
+            return SumChecked(answer);
         }
 
         private static byte[] Acknowledge(byte request)
         {
-            return Checked(Frame(request, 13));
+            return SumChecked(Frame(request, 13));
         }
 
         private static byte[] Frame(byte request, int length)
@@ -75,7 +75,7 @@ namespace AmplifierStandIn
             return answer;
         }
 
-        private static byte[] Checked(byte[] answer)
+        private static byte[] SumChecked(byte[] answer)
         {
             byte sum = 0;
             for (int i = 2; i < answer.Length - 2; i++)

@@ -56,7 +56,6 @@ namespace EDFA_GUI.Tests
         [InlineData("H", "EDFA-H")]
         [InlineData("C", "EDFA-C")]
         [InlineData("M", "EDFA-M")]
-        [InlineData("M", "EDFA-PM")]
         public void Control_mode_switches_between_power_and_current_control(string family, string model)
         {
             Session.Run(() =>

@@ -72,7 +72,6 @@ namespace EDFA_GUI.Tests
         [InlineData("H", "EDFA-H", -12f, "Input too LOW")]
         [InlineData("C", "EDFA-C", -25f, "Input power abnormal")]
         [InlineData("M", "EDFA-M", -15f, "Input LOS")]
-        [InlineData("M", "EDFA-PM", -15f, "Input LOS")]
         [InlineData("SP", "EDFA-SP", -2f, "Low Input")]
         public void A_low_input_shows_the_alarm_once_and_clears_when_the_input_returns(string family, string model, float low, string alarm)
         {

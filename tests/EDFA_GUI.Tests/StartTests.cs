@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,13 +15,14 @@ namespace EDFA_GUI.Tests
     public class StartTests
     {
         [Fact]
-        public void Main_opens_the_window_with_the_seven_models_and_File_Exit_closes_it()
+        public void Main_opens_the_window_with_the_seven_models_File_shows_a_black_caption_while_open_and_Exit_closes_it()
         {
             Session.Run(() =>
             {
                 string[] models = null;
                 string log = null;
                 bool saveVisible = false;
+                Color openedColor = Color.Empty, closedColor = Color.Empty;
                 var check = new Timer { Interval = 500 };
                 check.Tick += (sender, e) =>
                 {
@@ -30,6 +32,10 @@ namespace EDFA_GUI.Tests
                     log = form.Controls.Find("textBox6", true)[0].Text;
                     saveVisible = form.Controls.Find("button_lockSettings", true)[0].Visible;
                     var file = (ToolStripMenuItem)((MenuStrip)form.Controls.Find("menuStrip1", true)[0]).Items["fileToolStripMenuItem"];
+                    file.ShowDropDown();
+                    openedColor = file.ForeColor;
+                    file.HideDropDown();
+                    closedColor = file.ForeColor;
                     file.DropDownItems["exitToolStripMenuItem"].PerformClick();
                 };
                 check.Start();
@@ -39,6 +45,8 @@ namespace EDFA_GUI.Tests
                 Assert.Equal(new[] { "EDFA-H", "EDFA-L", "EDFA-C", "EDFA-M", "EDFA-PM", "EDFA-N", "EDFA-SP" }, models);
                 Assert.Contains("Please select type of Amplifier", log);
                 Assert.True(saveVisible, "the EDFA-H layout shows Save Settings");
+                Assert.Equal(Color.Black, openedColor);
+                Assert.Equal(Color.LightGray, closedColor);
                 Assert.Null(Session.OpenForm<Form1>());
             });
         }

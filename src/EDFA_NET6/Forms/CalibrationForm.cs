@@ -1,6 +1,6 @@
 /*
- * Calibration window: sets the coefficients a, b and c of y = a*x^2 + b*x + c, which every
- * amplifier applies to its power set-points and readings (see BaseAmplifier.SetCalibration).
+ * Calibration window: sets the coefficients a, b and c of y = a*x^2 + b*x + c, which the
+ * EDFA-M/PM driver applies to its power set-points and readings (see BaseAmplifier.SetCalibration).
  */
 using EDFA_LP;
 

@@ -197,8 +197,11 @@ namespace EDFA_LP
         {
             lock (_portLock)
             {
-                EdfaSerialPort.DiscardInBuffer();
-                EdfaSerialPort.DiscardOutBuffer();
+                if (IsConnected)
+                {
+                    EdfaSerialPort.DiscardInBuffer();
+                    EdfaSerialPort.DiscardOutBuffer();
+                }
                 if (IsConnected && WriteToSerial(command))
                 {
                     // The device needs time to answer. The reply length is taken from whatever has

@@ -229,8 +229,8 @@ namespace EDFA_LP
             }
         }
         /// <summary>
-        /// The buffers are cleared first so that stale bytes from an earlier exchange are not taken
-        /// as this reply. After the write the method sleeps for sleeptime, then replaces response
+        /// Without a port, or with a closed one, the result is false. Otherwise the buffers are
+        /// cleared first so that stale bytes from an earlier exchange are not taken as this reply. After the write the method sleeps for sleeptime, then replaces response
         /// with an array sized to the bytes already received, which may be zero-length; callers
         /// therefore check the length before indexing.
         /// </summary>
@@ -238,10 +238,10 @@ namespace EDFA_LP
         {
             lock (_portLock)
             {
-                EdfaSerialPort.DiscardInBuffer();
-                EdfaSerialPort.DiscardOutBuffer();
                 if (IsConnected)
                 {
+                    EdfaSerialPort.DiscardInBuffer();
+                    EdfaSerialPort.DiscardOutBuffer();
                     if (WriteToSerial(command))
                     {
                         Thread.Sleep(sleeptime);

@@ -425,8 +425,10 @@ namespace EYDFA_UART_Protocol_V2
                     Thread.Sleep(70);
                     // Reading the settings sets comboBox_Mode.Text. That raises
                     // comboBox_Mode_SelectedIndexChanged while StartFlag is still true, so this
-                    // first change only updates the view and sends no mode command.
+                    // first change only updates the view and sends no mode command. A mode already
+                    // shown raises no change, so the flag is cleared here as well.
                     button_GetSettings.PerformClick();
+                    StartFlag = false;
                     Thread.Sleep(50);
                     if (EDFA.GetPumpStatus())
                     {
@@ -684,13 +686,14 @@ namespace EYDFA_UART_Protocol_V2
                 if (EDFA.SetPumpOFF())
                 {
                     // Only EDFA-L and EDFA-N in current control also drive the current to 0. The
-                    // value in the box is saved first, parsed with the invariant culture, so a
-                    // decimal point is expected whatever the Windows locale.
+                    // value in the box is saved first, read in the user's number format as the Set
+                    // button reads it; an empty or non-number box saves 0, so Pump ON restores
+                    // nothing.
                     if (comboBox_Mode.Text == "Current control")
                     {
                         if (comboBox_Model.Text is "EDFA-L" or "EDFA-N")
                         {
-                            EDFA.PnSnSettings.TempCurrent = float.Parse(textBox_CurrentValue.Text, CultureInfo.InvariantCulture.NumberFormat);
+                            float.TryParse(textBox_CurrentValue.Text, out EDFA.PnSnSettings.TempCurrent);
                             if (!EDFA.SetACCPumpCurrent(0))
                             {
                                 textBox6.AppendText("Pump OFF: Failure" + Environment.NewLine);

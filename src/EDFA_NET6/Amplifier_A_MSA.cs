@@ -336,8 +336,8 @@ namespace EDFA_NET6
             // The target is sent in 0.01 dBm, high byte first. On little-endian Windows, GetBytes
             // puts the low byte at index 0, so sending [1] then [0] gives big-endian order.
             // Example: 17.5 gives 1750 = 0x06D6, sent as 06 D6. Bits above 16 are dropped and
-            // anything finer than 0.01 is truncated.
-            byte[] targetpower = BitConverter.GetBytes((UInt32)(powervalue * 100));
+            // anything finer than 0.01 is rounded.
+            byte[] targetpower = BitConverter.GetBytes((UInt32)Math.Round(powervalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x45, 0x02, targetpower[1], targetpower[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -414,7 +414,7 @@ namespace EDFA_NET6
         public override bool SetInputPowerLosThreshold(float currentvalue)
         {
             // The threshold is in 0.01 dBm, packed high byte first like the power target.
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue *100));
+            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue *100));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x52, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -428,7 +428,7 @@ namespace EDFA_NET6
         // Command D8-DB - Set output power LOS threshold 
         public override bool SetOutputPowerLosThreshold(float currentvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 100));
+            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x54, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -442,7 +442,7 @@ namespace EDFA_NET6
         // Command DE-E1 - Set no optical power threshold 
         public override bool SetNoOpticalPowerThreshold(float currentvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 100));
+            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x56, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -460,7 +460,7 @@ namespace EDFA_NET6
         public override bool SetModuleTempLowThreshold(float currentvalue)
         {
             // Temperature thresholds are sent in 0.1 °C; 65 gives 650 = 0x028A, sent as 02 8A.
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 10));
+            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x58, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -474,7 +474,7 @@ namespace EDFA_NET6
         // Commamd E2-E5
         public override bool SetModuleTempHighThreshold(float currentvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 10));
+            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5A, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -488,7 +488,7 @@ namespace EDFA_NET6
         // Command E6-E9
         public override bool SetPumpTempLowThreshold(float currentvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 10));
+            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5C, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -502,7 +502,7 @@ namespace EDFA_NET6
         // Command E6-E9
         public override bool SetPumpTempHighThreshold(float currentvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 10));
+            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5E, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
@@ -817,6 +817,8 @@ namespace EDFA_NET6
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
             {
+                if (responce.Length < 10)
+                    return false;
                 // Divides by the same factor SetACCPumpCurrent multiplies by, so a value sent and
                 // read back comes out equal, apart from truncation.
                 PnSnSettings.OutPutPumpCurrentACC = (float)ConvertToUint(responce, 8, 9)[0] / k;

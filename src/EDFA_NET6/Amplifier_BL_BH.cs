@@ -277,9 +277,6 @@ namespace EDFA_NET6
         public override bool GetDeviceSettings()
         {
             PnSnSettings.MinCurrentLimit = 0.0f;
-            // Copies the threshold held from the previous pass, because GetMaxCurrentLimit below
-            // refreshes CurrentThreshold only afterwards.
-            PnSnSettings.MaxCurrentLimit = PnSnSettings.CurrentThreshold;
         
             PnSnSettings.MinPowerLimit = 0.0f;
             PnSnSettings.MaxPowerLimit = 100.0f;
@@ -289,6 +286,8 @@ namespace EDFA_NET6
             if (!GetWorkMode()) { return false; }
             if (!GetCurrentTarget()) { return false; }
             if (!GetMaxCurrentLimit()) { return false; }
+            // The limit is the threshold that GetMaxCurrentLimit has just read.
+            PnSnSettings.MaxCurrentLimit = PnSnSettings.CurrentThreshold;
             if (!GetPumpStatus()) { return false; }
 
             return true;

@@ -209,9 +209,6 @@ namespace EDFA_NET6
                     status.OutputPower = resp[2];
                     status.PumpCurrent = 0 ;
                 }
-                // Unconditionally overwrites PumpCurrent with word 2, so the mode branch above
-                // only decides OutputPower.
-                status.PumpCurrent = resp[2];
                 status.InputPower = (float)(Math.Round(ConvertmWtoDbm(resp[3] / 1000f), 2));
                 status.SytemAlarm = response[5];
                 status.SytemAlarmMessage = GetAlarmMessage(response[5]);
@@ -426,13 +423,13 @@ namespace EDFA_NET6
         {
             byte[] response = null;
 
-            powervalue = ConvertDbmtomW(powervalue);
+            float mW = ConvertDbmtomW(powervalue);
             ushort maxValue = 0;
             if (PnSnSettings.Pn == "EYDFA-20dBm")
-                maxValue = (ushort)(powervalue * 100);
+                maxValue = (ushort)(mW * 100);
             else
             {
-                maxValue = (ushort)(powervalue * 1000.0f);
+                maxValue = (ushort)Math.Min(mW * 1000.0f, 50000);
                 if (maxValue > 50000) maxValue = 50000; 
             }
             
@@ -441,8 +438,7 @@ namespace EDFA_NET6
             byte[] command2 = command1.Concat(CalculateCheckSum(command1, 4, command1.Length)).ToArray();
             if (SendCommand(command2, ref response) == true && this.IsCorrectAnswer(ref command2, ref response) == true)
             {
-                // Stores the mW value just converted, although GetCurrentTarget stores
-                // OutPutPowerTarget in dBm.
+                // Stores the requested dBm value, as GetCurrentTarget stores OutPutPowerTarget.
                 PnSnSettings.OutPutPowerTarget = powervalue;
                 Thread.Sleep(300);
                 return true;

@@ -236,7 +236,7 @@ namespace EDFA_NET6
             int[] _sn = new int[9];            
             if (SendCommand(_reg, ref _answer)) // если ответ есть, записываем его в параметры усилителя
             {
-                if (_answer.Length == 0) { return false; }
+                if (_answer.Length < 28) { return false; }
                 for (int i = 0; i < 9; i++)
                 {
                     // Each byte becomes its decimal value and the nine are joined without

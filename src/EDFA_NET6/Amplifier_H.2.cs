@@ -54,8 +54,9 @@ namespace EDFA_NET6
             byte[] cmdGetSerial = { 0x04, 0x01, 0x00, 0x00, 0x00, 0x05 };
             cmd = StartAdress.Concat(cmdGetSerial).ToArray();
 
-            // This default stays in place when the command fails or the reply is empty, because
-            // both paths return before the limit is overwritten.
+            // This default stays in place when the command fails, the reply is short or the PN
+            // holds no two adjacent digits, because those paths return before the limit is
+            // overwritten.
             PnSnSettings.MaxPowerLimit = 33.2f;
 
 
@@ -63,10 +64,10 @@ namespace EDFA_NET6
 
             if (SendCommand(cmd, ref cmdAnswer))
             {
-                if (cmdAnswer.Length == 0)
+                if (cmdAnswer.Length < 27)
                     return false;
                 // Fixed offsets: the SN is 8 bytes starting at 19 and the PN is 11 bytes starting
-                // at 7, so the reply needs at least 27 bytes or GetString throws.
+                // at 7, so a reply shorter than 27 bytes is refused above.
                 PnSnSettings.Sn = asciiCoding.GetString(cmdAnswer, 19, 8);
                 PnSnSettings.Pn = asciiCoding.GetString(cmdAnswer, 7, 11);
                 char[] chars = PnSnSettings.Pn.ToArray();
@@ -87,9 +88,9 @@ namespace EDFA_NET6
 
                 // The parsed value is only used to pick a band: anything over 34 becomes 37.5 and
                 // the PN is rewritten, and everything else becomes 33.5.
-                if (!Single.TryParse(subChar, out PnSnSettings.MaxPowerLimit))
+                if (!Single.TryParse(subChar, out float pnPower))
                     return false;
-                if(PnSnSettings.MaxPowerLimit > 34)
+                if(pnPower > 34)
                 {
                     PnSnSettings.MaxPowerLimit = 37.5f;
                     PnSnSettings.Pn = "EYDFA-37dBm";
@@ -124,7 +125,7 @@ namespace EDFA_NET6
 
             if (SendCommand(cmd, ref cmdAnswer))
             {
-                if (cmdAnswer.Length == 0) return false;
+                if (cmdAnswer.Length < 23) return false;
 
                 int parArr = 0;
                 for(int i = 7; i < 23; i += 2)

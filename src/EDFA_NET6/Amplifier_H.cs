@@ -58,12 +58,12 @@ namespace EDFA_NET6
             // status body and 12 for the settings body.
             byte[] _cmrnd = new byte[] { 0x04, 0x01,0x00, 00, 00, 05 };
             _command = StartAdress.Concat(_cmrnd).ToArray();
-            // This default stays only if the query fails; a reply always replaces it below.
+            // This default stays if the query fails or the model holds no two-digit power.
             PnSnSettings.MaxPowerLimit = 33.2F;
             ASCIIEncoding _encoder = new ASCIIEncoding();
             if (SendCommand(_command, ref _answer))
             {
-                if (_answer.Length == 0) { return false; }
+                if (_answer.Length < 27) { return false; }
                 // The reply holds the 11-character model at bytes 7 to 17 and the 8-character
                 // serial at bytes 19 to 26.
                 PnSnSettings.Sn = _encoder.GetString(_answer, 19, 8);
@@ -72,14 +72,14 @@ namespace EDFA_NET6
                 char[] _strdata = new char[2];                
                 // Keeps the last pair of adjacent digits in the model, so a model containing "37"
                 // yields 37. With no such pair the array holds two null characters, the parse
-                // fails and TryParse leaves MaxPowerLimit at 0.
+                // fails and MaxPowerLimit keeps the default above.
                 for (int i =0; i < ss.Length - 1; i++) if (char.IsDigit(ss[i]) && char.IsDigit(ss[i + 1])) { _strdata[0] = ss[i]; _strdata[1] = ss[i + 1]; }                                
                 string _result = new String(_strdata);
                 // если не удалось разобрать данные о модели - возвращаем false, прерываем опрос
-                if (!float.TryParse(_result,out PnSnSettings.MaxPowerLimit)) return false;                
+                if (!float.TryParse(_result,out float _power)) return false;                
                 // A parsed value above 34 selects the 37.5 limit and renames the model; anything
                 // else gets 33.5. The power and current ranges below are fixed for all models.
-                if (PnSnSettings.MaxPowerLimit > 34) { PnSnSettings.MaxPowerLimit = 37.5F; PnSnSettings.Pn = "EYDFA-37dBm"; }
+                if (_power > 34) { PnSnSettings.MaxPowerLimit = 37.5F; PnSnSettings.Pn = "EYDFA-37dBm"; }
                 else
                 PnSnSettings.MaxPowerLimit = 33.5F;
                 PnSnSettings.MinPowerLimit = 20.0F;
@@ -103,7 +103,7 @@ namespace EDFA_NET6
             int []_rawarray = new int[8];            
             if (SendCommand(_command, ref _answer))
             {
-                if (_answer.Length == 0) return false;                
+                if (_answer.Length < 23) return false;                
                 int _index = 0;
                 for (int i = 7; i < 23; i = i + 2)
                 {

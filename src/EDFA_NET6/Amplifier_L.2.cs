@@ -84,10 +84,10 @@ namespace EDFA_NET6
 
             if (SendCommand(cmd, ref cmdAnswer))
             {
-                if (cmdAnswer.Length == 0)
+                if (cmdAnswer.Length < 24)
                     return false;
-                // The SN is 16 ASCII bytes starting at offset 8. Replies shorter than 24 bytes
-                // throw.
+                // The SN is 16 ASCII bytes starting at offset 8, so replies shorter than 24 bytes
+                // are refused above.
                 PnSnSettings.Sn = ReadToASCII(cmdAnswer, 8, 16);
                 // The L family does not report a PN, so a fixed one is set.
                 PnSnSettings.Pn = "EYDFA-20dBm";
@@ -200,7 +200,7 @@ namespace EDFA_NET6
         }
         public override bool SetOutPutPowerTarget(float powervalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(powervalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((uint)Math.Round(powervalue * 100));
             // Values are sent big-endian, high byte first: 12.5 dBm times 100 gives 1250, which is
             // 0x04E2, sent as 04 E2.
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x45, 0x02, intInByte[1], intInByte[0], 0x00 };
@@ -245,7 +245,7 @@ namespace EDFA_NET6
         }
         public override bool SetInputPowerLosThreshold(float currentvalue) // AGC
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x52, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
@@ -254,7 +254,7 @@ namespace EDFA_NET6
         }
         public override bool SetOutputPowerLosThreshold(float currentvalue) // AGC
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x54, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
@@ -263,7 +263,7 @@ namespace EDFA_NET6
         }
         public override bool SetNoOpticalPowerThreshold(float currentvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x56, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
@@ -280,7 +280,7 @@ namespace EDFA_NET6
         public override bool SetModuleTempLowThreshold(float currentvalue)
         {
             // Temperatures and currents are sent in tenths: 45.5 becomes 455.
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x58, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
@@ -289,7 +289,7 @@ namespace EDFA_NET6
         }
         public override bool SetModuleTempHighThreshold(float currentvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5A, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
@@ -298,7 +298,7 @@ namespace EDFA_NET6
         }
         public override bool SetPumpTempLowThreshold(float currentvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5C, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
@@ -307,7 +307,7 @@ namespace EDFA_NET6
         }
         public override bool SetPumpTempHighThreshold(float currentvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5E, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;

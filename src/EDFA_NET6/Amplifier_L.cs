@@ -129,7 +129,7 @@ namespace EDFA_NET6
             // failure.
             if (SendCommand(_cmd, ref _answer)) 
 		   {
-		       if (_answer.Length == 0) { return false; }
+		       if (_answer.Length < 24) { return false; }
 		       // Sixteen ASCII bytes from index 8 become the serial number. The overall result
 		       // then depends on GetPn, so a device that answers this query but not the
 		       // part-number query leaves Sn set and still returns false.
@@ -281,11 +281,11 @@ namespace EDFA_NET6
 
 		public override bool SetOutPutPowerTarget(float powervalue)    /* S_OPWR_%d */  
 		{
-		   // The target is scaled to hundredths, truncating any further fraction, and only the two
+		   // The target is scaled to hundredths, rounding any further fraction, and only the two
 		   // lowest bytes are sent, high byte first. BitConverter puts the low byte first on
 		   // little-endian Windows machines, so index 1 is the high byte: 17.5 becomes 1750 =
 		   // 0x06D6 and is sent as 0x06, 0xD6. Above 655.35 the upper bytes are dropped.
-		   byte[] bytePowerVal = BitConverter.GetBytes((uint)(powervalue * 100));
+		   byte[] bytePowerVal = BitConverter.GetBytes((uint)Math.Round(powervalue * 100));
 
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x45, 0x02, bytePowerVal[1], bytePowerVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
@@ -373,7 +373,7 @@ namespace EDFA_NET6
 		{
 		   // Thresholds use hundredths and high-byte-first order, the same as
 		   // SetOutPutPowerTarget.
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue * 100));
+		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue * 100));
 
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x52, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
@@ -390,7 +390,7 @@ namespace EDFA_NET6
 
 		public override bool SetOutputPowerLosThreshold(float currentvalue) /* S_LOSTHO_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue * 100));
+		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue * 100));
 
             // Differs from the input-power threshold frame only in the byte at index 6.
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x54, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
@@ -407,7 +407,7 @@ namespace EDFA_NET6
 
 		public override bool SetNoOpticalPowerThreshold(float currentvalue) /* S_RTH_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue * 100));
+		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue * 100));
 
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x56, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
@@ -429,7 +429,7 @@ namespace EDFA_NET6
 		{
 		   // Temperature limits are scaled to tenths: 45.5 becomes 455 = 0x01C7 and is sent as
 		   // 0x01, 0xC7.
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue*10));
+		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
 
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x58, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
@@ -446,7 +446,7 @@ namespace EDFA_NET6
 
 		public override bool SetModuleTempHighThreshold(float currentvalue) /* S_TMH_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue*10));
+		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
 
             // Uses 0x5A at index 6; the query GetModuleTempHighThreshold uses 0x59.
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5A, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
@@ -464,7 +464,7 @@ namespace EDFA_NET6
 
 		public override bool SetPumpTempLowThreshold(float currentvalue) /* S_TPH_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue*10));
+		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
 
             // Uses 0x5C at index 6; the query GetPumpTempLowThreshold uses 0x5B.
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5C, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
@@ -482,7 +482,7 @@ namespace EDFA_NET6
 
 		public override bool SetPumpTempHighThreshold(float currentvalue) /* S_TPL_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue*10));
+		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
 
             byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5E, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);

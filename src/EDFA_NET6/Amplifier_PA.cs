@@ -305,7 +305,7 @@ namespace EDFA_NET6
 
         /// <summary>
         /// A value of 0x01 in reply byte 4 means on and any other value means off; PumpState is
-        /// written only after a non-empty reply.
+        /// written only after a reply that reaches byte 4.
         /// </summary>
         public override bool GetPumpStatus()
         {
@@ -314,7 +314,7 @@ namespace EDFA_NET6
 
             if (SendCommand(cmd, ref resp))
             {
-                if (resp.Length == 0) { return false; }
+                if (resp.Length < 5) { return false; }
 
                 if (resp[4] == 0x01)
                 {

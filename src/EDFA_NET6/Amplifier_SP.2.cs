@@ -118,9 +118,8 @@ namespace EDFA_NET6 {
 
             if (SendCommand(cmd, ref response))
             {
-                // Bytes 89, 90 and 93 are read, so a reply of exactly 88 bytes would be indexed
-                // past its end.
-                if (response.Length < 88) { return false; }
+                // Bytes 89, 90 and 93 are read, so a reply must hold at least 94 bytes.
+                if (response.Length < 94) { return false; }
 
                 int[] StatusParams = ConvertToInt(response, 10, 79);
                 int resp = Convert.ToInt32(response[93]);
@@ -157,7 +156,7 @@ namespace EDFA_NET6 {
 
             if (SendCommand(cmd, ref response))
             {
-                if (response.Length == 0) { return false; }
+                if (response.Length < 12) { return false; }
                 byte[] helpsn = new byte[5];
                 // Five bytes from offset 3 are read as one big-endian number and shown in decimal.
                 Array.Copy(response, 3, helpsn, 0, 5);
@@ -199,7 +198,7 @@ namespace EDFA_NET6 {
 
             if (SendCommand(cmd, ref response))
             {
-                if (response.Length < 88) { return false; }
+                if (response.Length < 94) { return false; }
 
                 int[] StatusParams = ConvertToInt(response, 10, 79);
                 int resp = Convert.ToInt32(response[93]);

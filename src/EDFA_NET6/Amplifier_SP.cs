@@ -143,7 +143,7 @@ namespace EDFA_NET6
             
             if (SendCommand(cmd, ref rByte))
             {
-                if (rByte.Length < 88) return false;
+                if (rByte.Length < 94) return false;
                 int[] values = this.ConvertToInt(rByte, 10, 79);
 
                 // The byte at index 93 selects the pump, and index 89 gives the pump state, with 0
@@ -181,7 +181,7 @@ namespace EDFA_NET6
             CalculateCheckSum(ref cmd, 2, cmd.Length - 3);
             if (SendCommand(cmd, ref rByte))
             {
-                if (rByte.Length == 0) return false;
+                if (rByte.Length < 12) return false;
                 byte[] snArray = new byte[5];
                 // Five bytes from index 3 form the serial number, read as one big-endian unsigned
                 // number and stored in decimal. For example, bytes 00 00 01 02 03 give hex
@@ -223,7 +223,7 @@ namespace EDFA_NET6
             status = new EDFA_LP.DeviceStatus();
             if (SendCommand(cmd, ref rByte))
             {
-                if (rByte.Length < 88) return false;
+                if (rByte.Length < 94) return false;
                 int[] values = this.ConvertToInt(rByte, 10, 79);
 
                 int pumpIndex = Convert.ToInt32(rByte[93]);

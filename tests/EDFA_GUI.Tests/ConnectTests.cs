@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
 using AmplifierStandIn;
+using EDFA_LP;
 using Xunit;
 
 namespace EDFA_GUI.Tests
@@ -35,6 +36,30 @@ namespace EDFA_GUI.Tests
             });
         }
 
+        /// <summary>
+        /// A short status reply is refused and the poll goes on; whole replies fill the panel again.
+        /// </summary>
+        [Theory]
+        [InlineData("SP", "EDFA-SP", 8, 0x88, 90, "Opt.Out            30 dBm")]
+        [InlineData("H", "EDFA-H", 6, 0x00, 20, "BIAS-2               400 mA")]
+        public void A_short_status_reply_is_refused_and_the_status_panel_goes_on(string family, string model, int index, byte request, int length, string reading)
+        {
+            Session.Run(() =>
+            {
+                var device = new ShortReply(family, index, request, 0);
+                using (var ui = new Session(family, model, null, device))
+                {
+                    ui.ConnectAndWait();
+                    Assert.Contains(reading, ui.Status);
+                    device.Length = length;
+                    ui.NextTicks();
+                    Assert.DoesNotContain(reading, ui.Status);
+                    device.Length = 0;
+                    ui.WaitFor(() => ui.Status.Contains(reading), reading);
+                }
+            });
+        }
+
         [Theory]
         [InlineData("L", "EDFA-L", "Set Current(mA)")]
         [InlineData("C33", "EDFA-C", "Set Power(mW)")]
@@ -55,6 +80,13 @@ namespace EDFA_GUI.Tests
                     ui.Find<TextBox>("textBox_Status").Clear();
                     ui.ConnectAndWait();
                     Assert.Equal(2, ui.Log.Split('\n').Count(line => line == "Get Sn/Model Success"));
+                    if (family == "L")
+                    {
+                        // The mode read again is the one already shown; the user's next change
+                        // still reaches the device.
+                        ui.Mode("Current control");
+                        Assert.Equal("ACC", ui.Device<Amplifier>().Mode);
+                    }
                 }
             });
         }
@@ -85,6 +117,28 @@ namespace EDFA_GUI.Tests
                     ui.Click("button_Conncet");
                     Assert.Contains("Port open failure", ui.Log);
                     Assert.Equal("Connect", ui.Find<Button>("button_Conncet").Text);
+                }
+            });
+            // A driver whose port was never opened answers a command with false.
+            Assert.False(BaseAmplifier.CreateAmplifier("EDFA-L").GetSerialNumber());
+        }
+
+        /// <summary>
+        /// A reply too short for the bytes the driver reads fails that step instead of throwing.
+        /// </summary>
+        [Theory]
+        [InlineData("SP", "EDFA-SP", 8, 0x9E, 11, "Get Sn/Model Failure, please reconnect")]
+        [InlineData("C", "EDFA-C", 2, 0xD1, 20, "Get Sn/Model Failure, please reconnect")]
+        [InlineData("H", "EDFA-H", 6, 0x01, 20, "Get Sn/Model Failure, please reconnect")]
+        [InlineData("SP", "EDFA-SP", 8, 0x88, 90, "Check Settings: Failure")]
+        public void Connect_fails_the_step_whose_reply_is_short(string family, string model, int index, byte request, int length, string logged)
+        {
+            Session.Run(() =>
+            {
+                using (var ui = new Session(family, model, null, new ShortReply(family, index, request, length)))
+                {
+                    ui.Connect();
+                    Assert.Contains(logged, ui.Log);
                 }
             });
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using AmplifierStandIn;
 using Xunit;
@@ -248,6 +249,26 @@ namespace EDFA_GUI.Tests
                     device.Current = 300f;
                     ui.Click("button_PumpON");
                     Assert.Equal(300f, device.Current);
+
+                    // The box is read in the user's number format; an empty box saves nothing.
+                    CultureInfo culture = CultureInfo.CurrentCulture;
+                    CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                    try
+                    {
+                        ui.SetAndClick("textBox_CurrentValue", "800,5", "button_CurrentSet");
+                        ui.Click("button_PumpOFF");
+                        ui.Click("button_PumpON");
+                        Assert.Equal(800.5f, device.Current);
+                    }
+                    finally
+                    {
+                        CultureInfo.CurrentCulture = culture;
+                    }
+                    ui.Type("textBox_CurrentValue", "");
+                    ui.Click("button_PumpOFF");
+                    Assert.EndsWith("Pump OFF: Success" + Environment.NewLine, ui.Log);
+                    ui.Click("button_PumpON");
+                    Assert.Equal(0f, device.Current);
                 }
             });
         }

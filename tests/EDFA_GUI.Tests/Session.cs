@@ -52,14 +52,14 @@ namespace EDFA_GUI.Tests
         }
 
         /// <summary>
-        /// Starts the stand-in of that family when one is given, opens the window and picks the
-        /// model; message boxes are counted and closed as they appear.
+        /// Starts the stand-in of that family (or the device given) when one is given, opens the
+        /// window and picks the model; message boxes are counted and closed as they appear.
         /// </summary>
-        public Session(string family, string model, float? input = null)
+        public Session(string family, string model, float? input = null, Amplifier given = null)
         {
             if (family != null)
             {
-                Amplifier device = Amplifier.Create(family);
+                Amplifier device = given ?? Amplifier.Create(family);
                 if (input.HasValue) device.InputPower = input.Value;
                 Link = new PtyLink(Port, device);
             }

@@ -197,11 +197,9 @@ namespace EDFA_LP
         {
             lock (_portLock)
             {
-                if (IsConnected)
-                {
-                    EdfaSerialPort.DiscardInBuffer();
-                    EdfaSerialPort.DiscardOutBuffer();
-                }
+                if (!IsConnected) return false;
+                EdfaSerialPort.DiscardInBuffer();
+                EdfaSerialPort.DiscardOutBuffer();
                 if (IsConnected && WriteToSerial(command))
                 {
                     // The device needs time to answer. The reply length is taken from whatever has

@@ -230,9 +230,10 @@ namespace EDFA_LP
         }
         /// <summary>
         /// Without a port, or with a closed one, the result is false. Otherwise the buffers are
-        /// cleared first so that stale bytes from an earlier exchange are not taken as this reply. After the write the method sleeps for sleeptime, then replaces response
-        /// with an array sized to the bytes already received, which may be zero-length; callers
-        /// therefore check the length before indexing.
+        /// cleared first so that stale bytes from an earlier exchange are not taken as this reply.
+        /// After the write the method sleeps for sleeptime, then replaces response with an array
+        /// sized to the bytes already received, which may be zero-length; callers therefore check
+        /// the length before indexing.
         /// </summary>
         protected virtual bool SendCommand(byte[] command, ref byte[] response)
         {

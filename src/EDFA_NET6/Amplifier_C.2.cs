@@ -430,7 +430,6 @@ namespace EDFA_NET6
             else
             {
                 maxValue = (ushort)Math.Min(mW * 1000.0f, 50000);
-                if (maxValue > 50000) maxValue = 50000; 
             }
             
             byte[] bytes = BitConverter.GetBytes(maxValue);

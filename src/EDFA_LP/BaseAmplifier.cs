@@ -160,14 +160,14 @@ namespace EDFA_LP
         /// </summary>
         public virtual float Convert_dBm_To_mW(float dBm)
         {
-            return (float)Math.Pow(10.0, (double)(dBm / 10.0f));
+            return (float)Math.Pow(10.0, dBm / 10.0f);
         }
         /// <summary>
         /// For example, 100 mW gives 20 dBm; 0 mW gives negative infinity from Math.Log10.
         /// </summary>
         public virtual float Convert_mW_To_dBm(float mW)
         {
-            return 10.0f * ((float)Math.Log10((double)mW));
+            return 10.0f * (float)Math.Log10(mW);
         }
         /// <summary>
         /// Returns true only when an open port was closed without an exception, and false when not

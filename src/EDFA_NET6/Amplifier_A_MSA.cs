@@ -604,7 +604,7 @@ namespace EDFA_NET6
             {
                 if (responce.Length == 0)
                     return false;
-                PnSnSettings.CurrentThreshold = (float)ConvertToInt(responce, 8, 9)[0] / k;
+                PnSnSettings.CurrentThreshold = ConvertToInt(responce, 8, 9)[0] / k;
                 return true;
             }
             else
@@ -821,7 +821,7 @@ namespace EDFA_NET6
                     return false;
                 // Divides by the same factor SetACCPumpCurrent multiplies by, so a value sent and
                 // read back comes out equal, apart from truncation.
-                PnSnSettings.OutPutPumpCurrentACC = (float)ConvertToUint(responce, 8, 9)[0] / k;
+                PnSnSettings.OutPutPumpCurrentACC = ConvertToUint(responce, 8, 9)[0] / k;
                 return true;
             }
             else

@@ -559,7 +559,7 @@ namespace EDFA_NET6
         /// </summary>
         private float ConvertDbmtomW(float dbm)  //Power unit of mW = 10^(Dbm / 10)
         {
-            return (float)Math.Pow(10.0, (float)(dbm / 10.0f));            
+            return (float)Math.Pow(10.0, dbm / 10.0f);            
         }
 
         /// <summary>

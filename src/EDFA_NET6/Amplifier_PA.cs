@@ -134,7 +134,7 @@ namespace EDFA_NET6
                 if (resp.Length < 12) { return false; }
 
                 // Вычисление дБм от мвт!!! Строка дальше
-                status.OutputPower = (float)Math.Round(Convert_mW_To_dBm(((float)(resp[10] * 256 + resp[11])) / 10.0f), 1);
+                status.OutputPower = (float)Math.Round(Convert_mW_To_dBm((resp[10] * 256 + resp[11]) / 10.0f), 1);
                 // Pump current is the raw big-endian value of bytes 4 and 5, with no scaling.
                 status.PumpCurrent = Convert.ToUInt16(resp[4] * 256 + resp[5]);
                 return GetLaserTemp(ref status);

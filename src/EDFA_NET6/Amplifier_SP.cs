@@ -157,8 +157,8 @@ namespace EDFA_NET6
                 if (rByte[90] == 0) PnSnSettings.WorkMode = "APC";
                 // Power limits for this family are fixed at 27 to 37 with mW units off, not
                 // derived from a part number.
-                PnSnSettings.MinPowerLimit = (float)27.0;
-                PnSnSettings.MaxPowerLimit = (float)37.0;
+                PnSnSettings.MinPowerLimit = 27;
+                PnSnSettings.MaxPowerLimit = 37;
                 PnSnSettings.UseMwPowerUnits = false;
                 
 

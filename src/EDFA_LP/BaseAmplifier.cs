@@ -182,7 +182,7 @@ namespace EDFA_LP
                     EdfaSerialPort.Close();
                     return true;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     // Упал конект
                     return false;
@@ -203,7 +203,7 @@ namespace EDFA_LP
             {
                 EdfaSerialPort.Write(command, 0, command.Length);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }

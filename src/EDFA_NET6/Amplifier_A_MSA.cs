@@ -102,8 +102,7 @@ namespace EDFA_NET6
             {
                 result += cmd[i];
             }
-            byte chksum = (byte)(255 - result + 0x01);
-            return chksum;
+            return (byte)(255 - result + 0x01);
         }
 
         public override bool LockSettings() 
@@ -906,8 +905,7 @@ namespace EDFA_NET6
             ASCIIEncoding encoding = new ASCIIEncoding();
             if (ans != null)
             {
-                string str = encoding.GetString(ans, startByte, byteCount);
-                return str;
+                return encoding.GetString(ans, startByte, byteCount);
             }
             return "Error";
         }

@@ -128,7 +128,6 @@ namespace EDFA_NET6
             if (SendCommand(_cmd, ref _answer))
             {
                 if (_answer.Length == 0) { return false; }
-                string _res = BitConverter.ToString(_answer);
             }
             return false;
         }
@@ -166,7 +165,6 @@ namespace EDFA_NET6
             status = new EDFA_LP.DeviceStatus();
             if (SendCommand(_cmd, ref _answer))
             {
-                string _res = BitConverter.ToString(_answer);
                 if (_answer.Length < 16) return false;    // если нет ответа от усилителя               
                 if (_answer[4] == 0x00) PnSnSettings.PumpState = false; else PnSnSettings.PumpState = true;
                 // The "EYDFA-33dBm" unit reports five words from bytes 6 to 15: module temperature,
@@ -204,8 +202,7 @@ namespace EDFA_NET6
         /// </summary>
         public override bool GetPumpStatus()
         {
-            EDFA_LP.DeviceStatus _status=new EDFA_LP.DeviceStatus();
-            if (GetDeviceStatus(out _status)) { return true; }    // если статус был опрошен и усилитель ответил
+            if (GetDeviceStatus(out _)) { return true; }    // если статус был опрошен и усилитель ответил
             return false;    
         }
         /// <summary>
@@ -242,8 +239,7 @@ namespace EDFA_NET6
                     // Each byte becomes its decimal value and the nine are joined without
                     // separators, so bytes 1, 2, 10 start the string "1210"; the serial length
                     // therefore varies with the byte values.
-                    int _t = BitConverter.ToInt16(new byte[2] { _answer[12 + i], 0x00 }, 0);
-                    _sn[i] = _t;
+                    _sn[i] = BitConverter.ToInt16(new byte[2] { _answer[12 + i], 0x00 }, 0);
                 }
                 int _maxCurrent = BitConverter.ToUInt16(new byte[2] { _answer[22], _answer[23] }, 0);
                 PnSnSettings.Sn = string.Join(string.Empty, _sn);

@@ -709,7 +709,6 @@ namespace EDFA_NET6
                     if (PnSnSettings.WorkMode == "ACC")
                     {
                         double x = PnSnSettings.OutPutPumpCurrentACC;
-                        value = (float)-3.3148632 - 14 * PnSnSettings.OutPutPumpCurrentACC;
 
                         // In ACC the value is a fourth-degree polynomial in the pump current. A
                         // current of 1000 gives -12.1947 + 0.2834 - 2.5057 + 10.8934 + 18.1444,

@@ -144,13 +144,9 @@ namespace EDFA_NET6
             if (SendCommand(cmd, ref rByte))
             {
                 if (rByte.Length < 94) return false;
-                int[] values = this.ConvertToInt(rByte, 10, 79);
 
-                // The byte at index 93 selects the pump, and index 89 gives the pump state, with 0
-                // meaning on. Only a 0 at index 90 writes APC; any other value leaves WorkMode as
-                // it was.
-                int pumpIndex = Convert.ToInt32(rByte[93]);
-
+                // Index 89 gives the pump state, with 0 meaning on. Only a 0 at index 90 writes
+                // APC; any other value leaves WorkMode as it was.
                 if (rByte[89] == 0) PnSnSettings.PumpState = true;
                 else PnSnSettings.PumpState = false;
 
@@ -188,7 +184,6 @@ namespace EDFA_NET6
                 // "0000010203", so Sn is "66051".
                 Array.Copy(rByte, 3, snArray, 0, 5);
                 string hex = BitConverter.ToString(snArray).Replace("-", "");
-                long value = Convert.ToInt64(hex, 16);
                 PnSnSettings.Sn = Convert.ToUInt64(hex, 16).ToString();
                 PnSnSettings.Pn = "EDFA - PM 37dBm";
                 // Bytes 10 and 11 hold the output target as a big-endian signed 16-bit value in

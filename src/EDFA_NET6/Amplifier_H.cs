@@ -56,8 +56,8 @@ namespace EDFA_NET6
             byte[] _answer = null;
             // The body checksum is precomputed as 04 + 01 = 05; the same rule gives 04 for the
             // status body and 12 for the settings body.
-            byte[] _cmrnd = new byte[] { 0x04, 0x01,0x00, 00, 00, 05 };
-            _command = StartAdress.Concat(_cmrnd).ToArray();
+            byte[] _body = new byte[] { 0x04, 0x01,0x00, 00, 00, 05 };
+            _command = StartAdress.Concat(_body).ToArray();
             // This default stays if the query fails or the model holds no two-digit power.
             PnSnSettings.MaxPowerLimit = 33.2F;
             ASCIIEncoding _encoder = new ASCIIEncoding();
@@ -97,8 +97,8 @@ namespace EDFA_NET6
         {                       
             byte[] _command = null;
             byte[] _answer = null;
-            byte[] _cmrnd = new byte[] { 0x04, 0x00, 0x00, 00, 00, 04 };
-            _command = StartAdress.Concat(_cmrnd).ToArray();
+            byte[] _body = new byte[] { 0x04, 0x00, 0x00, 00, 00, 04 };
+            _command = StartAdress.Concat(_body).ToArray();
             status = new EDFA_LP.DeviceStatus();
             int []_rawarray = new int[8];            
             if (SendCommand(_command, ref _answer))
@@ -141,8 +141,8 @@ namespace EDFA_NET6
             PnSnSettings.PowerThresholPumpModeSetting = 0;
             byte[] _command = null;
             byte[] _answer = null;
-            byte[] _cmrnd = new byte[] { 0x04, 0x08, 0x00, 00, 00, 12 };
-            _command = StartAdress.Concat(_cmrnd).ToArray();
+            byte[] _body = new byte[] { 0x04, 0x08, 0x00, 00, 00, 12 };
+            _command = StartAdress.Concat(_body).ToArray();
             int[] _rawarray = new int[8];
             if (SendCommand(_command, ref _answer))
             {
@@ -172,19 +172,19 @@ namespace EDFA_NET6
         /// </summary>
         public override bool SetDeviceWorkMode(string mode)
         {
-            byte[] _cmrnd = null;
+            byte[] _body = null;
             byte[] _command = null;
             byte[] _answer = null;
             if (mode == "APC")
             {
-                _cmrnd = new byte[] { 0x04, 0x09, 0x00, 00, 00, 13 };
-                _command = StartAdress.Concat(_cmrnd).ToArray();
+                _body = new byte[] { 0x04, 0x09, 0x00, 00, 00, 13 };
+                _command = StartAdress.Concat(_body).ToArray();
                 if (SendCommand(_command, ref _answer)) return IsCorrectAnswer(_answer);               
             }
             if (mode == "ACC")
             {
-                _cmrnd = new byte[] { 0x04, 0x09, 0x00, 01, 00, 14 };
-                _command = StartAdress.Concat(_cmrnd).ToArray();
+                _body = new byte[] { 0x04, 0x09, 0x00, 01, 00, 14 };
+                _command = StartAdress.Concat(_body).ToArray();
                 if (SendCommand(_command, ref _answer)) return IsCorrectAnswer(_answer);
             }
             return false;            
@@ -195,8 +195,8 @@ namespace EDFA_NET6
             byte[] _answer = null;
             // The last byte is the wrapped body sum: 06 + 07 + 57 + 53 + 45 + 45 = 321, and 321 -
             // 256 = 65 = 0x41.
-            byte[] _cmrnd = new byte[] { 0x06, 0x07, 0x00, 0x57, 0x53, 0x45, 0x45, 0x41 };
-            _command = StartAdress.Concat(_cmrnd).ToArray();
+            byte[] _body = new byte[] { 0x06, 0x07, 0x00, 0x57, 0x53, 0x45, 0x45, 0x41 };
+            _command = StartAdress.Concat(_body).ToArray();
             if (SendCommand(_command, ref _answer)) return IsCorrectAnswer(_answer);
             return false;            
         }
@@ -241,9 +241,9 @@ namespace EDFA_NET6
         {
             byte[] _command = null;
             byte[] _answer = null;
-            byte[] _cmrnd = new byte[] { 0x03, 0x1E, 0x00, 0x46, 0x67 };
+            byte[] _body = new byte[] { 0x03, 0x1E, 0x00, 0x46, 0x67 };
 
-            _command = StartAdress.Concat(_cmrnd).ToArray();
+            _command = StartAdress.Concat(_body).ToArray();
             if (SendCommand(_command, ref _answer)) return true;
             return false;
         }
@@ -251,8 +251,8 @@ namespace EDFA_NET6
         {
             byte[] _command = null;
             byte[] _answer = null;
-            byte[] _cmrnd = new byte[] { 0x03, 0x1E, 0x00, 0x4E, 0x6F };
-            _command = StartAdress.Concat(_cmrnd).ToArray();
+            byte[] _body = new byte[] { 0x03, 0x1E, 0x00, 0x4E, 0x6F };
+            _command = StartAdress.Concat(_body).ToArray();
             if (SendCommand(_command, ref _answer)) return true;
             return false;
         }

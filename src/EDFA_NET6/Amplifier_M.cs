@@ -626,9 +626,9 @@ namespace EDFA_NET6
             // Both sums run from index 2 up to the last byte. A reply therefore passes when those
             // bytes sum to the same value modulo 256 as the command's, which an echo of the
             // command does, and the lengths need not match.
-            byte resByteID = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
-            byte cmdByteID = CalculateCheckSum(_answer, 2, _answer.Length - 1);
-            return (resByteID == cmdByteID);
+            byte cmdByteID = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
+            byte resByteID = CalculateCheckSum(_answer, 2, _answer.Length - 1);
+            return (cmdByteID == resByteID);
         }
 
         /// <summary>

@@ -330,30 +330,30 @@ namespace EYDFA_UART_Protocol_V2
         /// disconnect and a model change. The first tick after reconnecting therefore reports a
         /// change only if the alarm differs from the last one seen.
         /// </summary>
-        static int _tempAlarm = 0;
+        static int _lastAlarm = 0;
         /// <summary>
         /// Starts as true, so if the pump is off on the first tick the OFF colour is applied
         /// straight away.
         /// </summary>
-        static bool _tempPumpChange = true;
+        static bool _lastPumpState = true;
         /// <summary>
         /// Returns true once for each new value and stores it. Calling it twice with the same value
         /// returns true, then false.
         /// </summary>
         static bool IsAlaramChanged(int alarm)
         {
-            if (_tempAlarm != alarm)
+            if (_lastAlarm != alarm)
             {
-                _tempAlarm = alarm;
+                _lastAlarm = alarm;
                 return true;
             }
             return false;
         }
         static bool IsPumpChange(bool pump)
         {
-            if (_tempPumpChange != pump)
+            if (_lastPumpState != pump)
             {
-                _tempPumpChange = pump;
+                _lastPumpState = pump;
                 return true;
             }
             return false;
@@ -1107,7 +1107,7 @@ namespace EYDFA_UART_Protocol_V2
             // model, EDFA-SP included, is reset to dBm only here, before its own layout runs.
             if (comboBox_Model.Text == "EDFA-PM")
             {
-                EdflMLView();
+                EdflPMView();
             }
             else
             {
@@ -1522,7 +1522,7 @@ namespace EYDFA_UART_Protocol_V2
                 myGroupBox7.Location.X,
                 (myGroupBox3.Location.Y + myGroupBox3.Size.Height + 3));
         }
-        private void EdflMLView()
+        private void EdflPMView()
         {
             ShowACCMode();
             ShowAPCMode();

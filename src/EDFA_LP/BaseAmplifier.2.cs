@@ -305,21 +305,21 @@ namespace EDFA_LP
         /// Maps the type string chosen in the UI to an implementation. EDFA-N shares the L class,
         /// and EDFA-PM shares the M class, with a variant name. Returns null for unknown names.
         /// </summary>
-        public static BaseAmplifier CreateAmplifier(string param)
+        public static BaseAmplifier CreateAmplifier(string model)
         {
-            if (param == "EDFA-L")
+            if (model == "EDFA-L")
                 return new Amplifier_L("EDFA-L");
-            if(param == "EDFA-N")
+            if(model == "EDFA-N")
                 return new Amplifier_L("EDFA-N");
-            if (param == "EDFA-H")
+            if (model == "EDFA-H")
                 return new Amplifier_H();
-            if (param == "EDFA-C")
+            if (model == "EDFA-C")
                 return new Amplifier_C();
-            if (param == "EDFA-M")
+            if (model == "EDFA-M")
                 return new Amplifier_M();
-            if (param == "EDFA-PM")
+            if (model == "EDFA-PM")
                 return new Amplifier_M("EDFA-PM");
-            if (param == "EDFA-SP")
+            if (model == "EDFA-SP")
                 return new Amplifier_SP();
             else
                 return null;

@@ -432,32 +432,32 @@ namespace EDFA_LP
         /// receive that name. Any unknown name returns null, so callers must check the result
         /// before use.
         /// </summary>
-        public static BaseAmplifier CreateAmplifier(string param)
+        public static BaseAmplifier CreateAmplifier(string model)
         {
-            if (param == "EDFA-L")
+            if (model == "EDFA-L")
                 return new EDFA_NET6.Amplifier_L("EDFA-L");
-            else if (param == "EDFA-N")
+            else if (model == "EDFA-N")
                 return new EDFA_NET6.Amplifier_L("EDFA-N");
-            else if (param == "EDFL")
+            else if (model == "EDFL")
                 return new EDFA_NET6.Amplifier_L("EDFL");
-            else if (param == "EDFA-H")
+            else if (model == "EDFA-H")
                 return new EDFA_NET6.Amplifier_H();
-            else if (param == "EDFA-C")
+            else if (model == "EDFA-C")
                 return new EDFA_NET6.Amplifier_C();
-            else if (param == "EDFA-M")
+            else if (model == "EDFA-M")
                 return new EDFA_NET6.Amplifier_M();
-            else if (param == "EDFA-PM")
+            else if (model == "EDFA-PM")
                 return new EDFA_NET6.Amplifier_M("EDFA-PM");
-            else if (param == "EDFA-SP")
+            else if (model == "EDFA-SP")
                 return new EDFA_NET6.Amplifier_SP();
-            else if (param == "EYDFA-A-H")
-                return new EDFA_NET6.Amplifier_A_MSA(param);
-            else if (param == "EDFA-PA")
+            else if (model == "EYDFA-A-H")
+                return new EDFA_NET6.Amplifier_A_MSA(model);
+            else if (model == "EDFA-PA")
                 return new EDFA_NET6.Amplifier_PA();
-            else if (param == "EDFA-T")
+            else if (model == "EDFA-T")
                 return new EDFA_NET6.Amplifier_M("EDFA-T");
-            else if (param == "YTFA-BH" || param == "YTFA-BL" || param == "EDFA-BL")
-                return new EDFA_NET6.Amplifier_BL_BH(param);
+            else if (model == "YTFA-BH" || model == "YTFA-BL" || model == "EDFA-BL")
+                return new EDFA_NET6.Amplifier_BL_BH(model);
             else
                 return null;
         }

@@ -53,16 +53,16 @@ namespace EDFA_LP
 
         public virtual byte CalculateCheckSum(byte[] cmd, int begin, int end) { return 0; }
         public virtual void CalculateCheckSum(ref byte[] cmd, int begin, int end) { }
-        public virtual bool SetGain(float currentvalue) { return false; }
+        public virtual bool SetGain(float gainvalue) { return false; }
         public virtual bool LockSettings() { return false; }
 
-        public virtual bool SetInputPowerLosThreshold(float currentvalue) { return false; }
-        public virtual bool SetOutputPowerLosThreshold(float currentvalue) { return false; }
-        public virtual bool SetNoOpticalPowerThreshold(float currentvalue) { return false; }
-        public virtual bool SetModuleTempLowThreshold(float currentvalue) { return false; }
-        public virtual bool SetModuleTempHighThreshold(float currentvalue) { return false; }
-        public virtual bool SetPumpTempLowThreshold(float currentvalue) { return false; }
-        public virtual bool SetPumpTempHighThreshold(float currentvalue) { return false; }
+        public virtual bool SetInputPowerLosThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetOutputPowerLosThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetNoOpticalPowerThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetModuleTempLowThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetModuleTempHighThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetPumpTempLowThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetPumpTempHighThreshold(float thresholdvalue) { return false; }
         public virtual bool SetPumpCurrentThreshold(float currentvalue) { return false; }
 
         public virtual void SetPortName(string _pName)

@@ -69,15 +69,15 @@ namespace EDFA_LP
         /// Each of these returns false unless a driver overrides it, so a false result can mean
         /// either unsupported or failed.
         /// </summary>
-        public virtual bool SetGain(float currentvalue) { return false; }
+        public virtual bool SetGain(float gainvalue) { return false; }
         public virtual bool LockSettings() { return false; }
-        public virtual bool SetInputPowerLosThreshold(float currentvalue) { return false; }
-        public virtual bool SetOutputPowerLosThreshold(float currentvalue) { return false; }
-        public virtual bool SetNoOpticalPowerThreshold(float currentvalue) { return false; }
-        public virtual bool SetModuleTempLowThreshold(float currentvalue) { return false; }
-        public virtual bool SetModuleTempHighThreshold(float currentvalue) { return false; }
-        public virtual bool SetPumpTempLowThreshold(float currentvalue) { return false; }
-        public virtual bool SetPumpTempHighThreshold(float currentvalue) { return false; }
+        public virtual bool SetInputPowerLosThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetOutputPowerLosThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetNoOpticalPowerThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetModuleTempLowThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetModuleTempHighThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetPumpTempLowThreshold(float thresholdvalue) { return false; }
+        public virtual bool SetPumpTempHighThreshold(float thresholdvalue) { return false; }
         public virtual bool SetPumpCurrentThreshold(float currentvalue) { return false; }
         public virtual void SetPortName(string _pName) { PortNameParam = _pName; }
         /// <summary>

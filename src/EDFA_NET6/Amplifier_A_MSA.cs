@@ -395,11 +395,11 @@ namespace EDFA_NET6
         }
 
         // Command D4-D7 - Set GAIN  current target
-        public override bool SetGain(float currentvalue)
+        public override bool SetGain(float gainvalue)
         {
             // Gain is sent in 0.01 dB; 21 gives 2100 = 0x0834, sent as 08 34.
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 100));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x48, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetgain = BitConverter.GetBytes((UInt32)(gainvalue * 100));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x48, 0x02, targetgain[1], targetgain[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -410,11 +410,11 @@ namespace EDFA_NET6
         }
 
         // Command D8-DB - Set input power LOS threshold 
-        public override bool SetInputPowerLosThreshold(float currentvalue)
+        public override bool SetInputPowerLosThreshold(float thresholdvalue)
         {
             // The threshold is in 0.01 dBm, packed high byte first like the power target.
-            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue *100));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x52, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((Int32)(thresholdvalue *100));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x52, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -425,10 +425,10 @@ namespace EDFA_NET6
         }
 
         // Command D8-DB - Set output power LOS threshold 
-        public override bool SetOutputPowerLosThreshold(float currentvalue)
+        public override bool SetOutputPowerLosThreshold(float thresholdvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 100));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x54, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((Int32)(thresholdvalue * 100));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x54, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -439,10 +439,10 @@ namespace EDFA_NET6
         }
 
         // Command DE-E1 - Set no optical power threshold 
-        public override bool SetNoOpticalPowerThreshold(float currentvalue)
+        public override bool SetNoOpticalPowerThreshold(float thresholdvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 100));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x56, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((Int32)(thresholdvalue * 100));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x56, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -456,11 +456,11 @@ namespace EDFA_NET6
         }
 
         // Commamd E2-E5
-        public override bool SetModuleTempLowThreshold(float currentvalue)
+        public override bool SetModuleTempLowThreshold(float thresholdvalue)
         {
             // Temperature thresholds are sent in 0.1 °C; 65 gives 650 = 0x028A, sent as 02 8A.
-            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x58, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((Int32)(thresholdvalue * 10));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x58, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -471,10 +471,10 @@ namespace EDFA_NET6
         }
 
         // Commamd E2-E5
-        public override bool SetModuleTempHighThreshold(float currentvalue)
+        public override bool SetModuleTempHighThreshold(float thresholdvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5A, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((Int32)(thresholdvalue * 10));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5A, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -485,10 +485,10 @@ namespace EDFA_NET6
         }
 
         // Command E6-E9
-        public override bool SetPumpTempLowThreshold(float currentvalue)
+        public override bool SetPumpTempLowThreshold(float thresholdvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5C, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((Int32)(thresholdvalue * 10));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5C, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -499,10 +499,10 @@ namespace EDFA_NET6
         }
 
         // Command E6-E9
-        public override bool SetPumpTempHighThreshold(float currentvalue)
+        public override bool SetPumpTempHighThreshold(float thresholdvalue)
         {
-            byte[] targetcurrent = BitConverter.GetBytes((Int32)(currentvalue * 10));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5E, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((Int32)(thresholdvalue * 10));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0x5E, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))
@@ -532,12 +532,12 @@ namespace EDFA_NET6
         }
 
         // Command EA-ED - Set SaturatedOpticalPower Threshold
-        public bool SetSaturatedOpticalPowerThreshold(float currentvalue)
+        public bool SetSaturatedOpticalPowerThreshold(float thresholdvalue)
         {
             // Sent with command code 0xA2 in 0.01 dBm; GetSaturatedOpticalPowerThreshold reads it
             // back with code 0xA1.
-            byte[] targetcurrent = BitConverter.GetBytes((UInt32)(currentvalue * 100));
-            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0xA2, 0x02, targetcurrent[1], targetcurrent[0], 0x00 };
+            byte[] targetthreshold = BitConverter.GetBytes((UInt32)(thresholdvalue * 100));
+            byte[] cmd = { 0x55, 0xAA, 0xFF, 0xFF, 0xFF, 0xFF, 0xA2, 0x02, targetthreshold[1], targetthreshold[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] responce = null;
             if (SendCommand(cmd, ref responce))

@@ -234,36 +234,36 @@ namespace EDFA_NET6
 
             return SendCommand(cmd, ref cmdAnswer) && IsCorrectAnswer(cmd, cmdAnswer);
         }
-        public override bool SetGain(float currentvalue)
+        public override bool SetGain(float gainvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((uint)(currentvalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((uint)(gainvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x48, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
 
             return SendCommand(cmd, ref cmdAnswer) && IsCorrectAnswer(cmd, cmdAnswer);
         }
-        public override bool SetInputPowerLosThreshold(float currentvalue) // AGC
+        public override bool SetInputPowerLosThreshold(float thresholdvalue) // AGC
         {
-            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((int)(thresholdvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x52, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
 
             return SendCommand(cmd, ref cmdAnswer) && IsCorrectAnswer(cmd, cmdAnswer);
         }
-        public override bool SetOutputPowerLosThreshold(float currentvalue) // AGC
+        public override bool SetOutputPowerLosThreshold(float thresholdvalue) // AGC
         {
-            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((int)(thresholdvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x54, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
 
             return SendCommand(cmd, ref cmdAnswer) && IsCorrectAnswer(cmd, cmdAnswer);
         }
-        public override bool SetNoOpticalPowerThreshold(float currentvalue)
+        public override bool SetNoOpticalPowerThreshold(float thresholdvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 100));
+            byte[] intInByte = BitConverter.GetBytes((int)(thresholdvalue * 100));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x56, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
@@ -277,37 +277,37 @@ namespace EDFA_NET6
             }
             return false;
         }
-        public override bool SetModuleTempLowThreshold(float currentvalue)
+        public override bool SetModuleTempLowThreshold(float thresholdvalue)
         {
             // Temperatures and currents are sent in tenths: 45.5 becomes 455.
-            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(thresholdvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x58, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
 
             return SendCommand(cmd, ref cmdAnswer) && IsCorrectAnswer(cmd, cmdAnswer);
         }
-        public override bool SetModuleTempHighThreshold(float currentvalue)
+        public override bool SetModuleTempHighThreshold(float thresholdvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(thresholdvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5A, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
 
             return SendCommand(cmd, ref cmdAnswer) && IsCorrectAnswer(cmd, cmdAnswer);
         }
-        public override bool SetPumpTempLowThreshold(float currentvalue)
+        public override bool SetPumpTempLowThreshold(float thresholdvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(thresholdvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5C, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;
 
             return SendCommand(cmd, ref cmdAnswer) && IsCorrectAnswer(cmd, cmdAnswer);
         }
-        public override bool SetPumpTempHighThreshold(float currentvalue)
+        public override bool SetPumpTempHighThreshold(float thresholdvalue)
         {
-            byte[] intInByte = BitConverter.GetBytes((int)(currentvalue * 10));
+            byte[] intInByte = BitConverter.GetBytes((int)(thresholdvalue * 10));
             byte[] cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5E, 0x02, intInByte[1], intInByte[0], 0x00 };
             cmd[cmd.Length - 1] = CalculateCheckSum(cmd, 2, cmd.Length - 1);
             byte[] cmdAnswer = null;

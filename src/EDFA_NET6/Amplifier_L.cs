@@ -349,13 +349,13 @@ namespace EDFA_NET6
 
 			/********************** Device Settings ***********************/
 
-		public override bool SetGain(float currentvalue) /* S_GAIN_%d  */
+		public override bool SetGain(float gainvalue) /* S_GAIN_%d  */
 		{
 		   // Gain uses the same hundredths scale as output power: 20.75 becomes 2075 = 0x081B and
 		   // is sent as 0x08, 0x1B.
-		   byte[] byteCurrentVal = BitConverter.GetBytes((uint)(currentvalue * 100));
+		   byte[] byteGainVal = BitConverter.GetBytes((uint)(gainvalue * 100));
 
-           byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x48, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+           byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x48, 0x02, byteGainVal[1], byteGainVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
 		   byte[] _answer=null;
@@ -369,13 +369,13 @@ namespace EDFA_NET6
 
 		/* ************* LOS Thershholds **************** */
 
-		public override bool SetInputPowerLosThreshold(float currentvalue) /* S_LOSTHI_%d  */
+		public override bool SetInputPowerLosThreshold(float thresholdvalue) /* S_LOSTHI_%d  */
 		{
 		   // Thresholds use hundredths and high-byte-first order, the same as
 		   // SetOutPutPowerTarget.
-		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue * 100));
+		   byte[] byteThresholdVal = BitConverter.GetBytes((int)(thresholdvalue * 100));
 
-            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x52, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x52, 0x02, byteThresholdVal[1], byteThresholdVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
             byte[] _answer = null;
@@ -388,12 +388,12 @@ namespace EDFA_NET6
 		}
 
 
-		public override bool SetOutputPowerLosThreshold(float currentvalue) /* S_LOSTHO_%d  */
+		public override bool SetOutputPowerLosThreshold(float thresholdvalue) /* S_LOSTHO_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue * 100));
+		   byte[] byteThresholdVal = BitConverter.GetBytes((int)(thresholdvalue * 100));
 
             // Differs from the input-power threshold frame only in the byte at index 6.
-            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x54, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x54, 0x02, byteThresholdVal[1], byteThresholdVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
             byte[] _answer = null;
@@ -405,11 +405,11 @@ namespace EDFA_NET6
 		   return false;
 		}
 
-		public override bool SetNoOpticalPowerThreshold(float currentvalue) /* S_RTH_%d  */
+		public override bool SetNoOpticalPowerThreshold(float thresholdvalue) /* S_RTH_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue * 100));
+		   byte[] byteThresholdVal = BitConverter.GetBytes((int)(thresholdvalue * 100));
 
-            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x56, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x56, 0x02, byteThresholdVal[1], byteThresholdVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
             byte[] _answer = null;
@@ -425,13 +425,13 @@ namespace EDFA_NET6
 
 		/* ********************* Temperature Thershholds ***************** */
 
-		public override bool SetModuleTempLowThreshold(float currentvalue) /* S_TMH_%d  */
+		public override bool SetModuleTempLowThreshold(float thresholdvalue) /* S_TMH_%d  */
 		{
 		   // Temperature limits are scaled to tenths: 45.5 becomes 455 = 0x01C7 and is sent as
 		   // 0x01, 0xC7.
-		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
+		   byte[] byteThresholdVal = BitConverter.GetBytes((int)(thresholdvalue*10));
 
-            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x58, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x58, 0x02, byteThresholdVal[1], byteThresholdVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
 		   byte[] _answer = null;
@@ -444,12 +444,12 @@ namespace EDFA_NET6
 		}
 
 
-		public override bool SetModuleTempHighThreshold(float currentvalue) /* S_TMH_%d  */
+		public override bool SetModuleTempHighThreshold(float thresholdvalue) /* S_TMH_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
+		   byte[] byteThresholdVal = BitConverter.GetBytes((int)(thresholdvalue*10));
 
             // Uses 0x5A at index 6; the query GetModuleTempHighThreshold uses 0x59.
-            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5A, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5A, 0x02, byteThresholdVal[1], byteThresholdVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
 		   byte[] _answer = null;
@@ -462,12 +462,12 @@ namespace EDFA_NET6
 		}
 
 
-		public override bool SetPumpTempLowThreshold(float currentvalue) /* S_TPH_%d  */
+		public override bool SetPumpTempLowThreshold(float thresholdvalue) /* S_TPH_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
+		   byte[] byteThresholdVal = BitConverter.GetBytes((int)(thresholdvalue*10));
 
             // Uses 0x5C at index 6; the query GetPumpTempLowThreshold uses 0x5B.
-            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5C, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5C, 0x02, byteThresholdVal[1], byteThresholdVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
 		   byte[] _answer = null;
@@ -480,11 +480,11 @@ namespace EDFA_NET6
 		}
 
 
-		public override bool SetPumpTempHighThreshold(float currentvalue) /* S_TPL_%d  */
+		public override bool SetPumpTempHighThreshold(float thresholdvalue) /* S_TPL_%d  */
 		{
-		   byte[] byteCurrentVal = BitConverter.GetBytes((int)(currentvalue*10));
+		   byte[] byteThresholdVal = BitConverter.GetBytes((int)(thresholdvalue*10));
 
-            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5E, 0x02, byteCurrentVal[1], byteCurrentVal[0], 0x00 };
+            byte[] _cmd = { 0x55, 0xAA, 0x01, 0x02, 0x03, 0x04, 0x5E, 0x02, byteThresholdVal[1], byteThresholdVal[0], 0x00 };
             _cmd[_cmd.Length - 1] = CalculateCheckSum(_cmd, 2, _cmd.Length - 1);
 
 		   byte[] _answer = null;
